@@ -1,0 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using Microsoft.Diagnostics.Runtime;
+
+namespace ClrThreads
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            int processId;
+            // A numeric argument is taken as a process id; otherwise the first process with that
+            // name is used. No argument, or no matching process, throws before attaching.
+            if (!int.TryParse(args[0], out processId)) processId = Process.GetProcessesByName(args[0])[0].Id;
+            // NonInvasive reads memory without suspending the target, so the stacks and heap may
+            // change while being read; the attach waits up to 5000 ms.
+            using (var target = DataTarget.AttachToProcess(processId, 5000, AttachFlag.NonInvasive))
+            {
+                // Only the first runtime loaded in the process is inspected.
+                ClrInfo clrInfo = target.ClrVersions[0];
+                ClrRuntime runtime = clrInfo.CreateRuntime();
+
+                foreach (ClrThread thread in runtime.Threads)
+                {
+                    if (!thread.IsAlive) continue;
+
+                    Console.WriteLine($"Thread: {thread.ManagedThreadId}");
+                    foreach (var frame in thread.EnumerateStackTrace()) Console.WriteLine(frame.DisplayString);
+                }
+
+                EnumerateObjectFields(runtime, "Inv.ThreadContext");
+                EnumerateObjectFields(runtime, "Inv.TaskActivity");
+
+            }
+        }
+
+        private static void EnumerateObjectFields(ClrRuntime runtime, string typeName)
+        {
+            var contextType = runtime.Heap.GetTypeByName(typeName);
+            if (contextType == null) return;
+
+            // Exact type match, so instances of derived types are not listed.
+            foreach (var context in runtime.Heap.EnumerateObjects().Where(o => o.Type == contextType))
+            {
+                Console.WriteLine($"{typeName}: {context.Address}");
+
+                foreach (var field in contextType.Fields)
+                {
+                    // Fields without a simple value, such as references and structs, are skipped.
+                    if (field.HasSimpleValue)
+                        Console.WriteLine($"\t {field.Name}\t{field.GetValue(context.Address)}");
+                }
+            }
+        }
+    }
+}
