@@ -13,9 +13,9 @@ namespace ClrThreads
             // A numeric argument is taken as a process id; otherwise the first process with that
             // name is used. No argument, or no matching process, throws before attaching.
             if (!int.TryParse(args[0], out processId)) processId = Process.GetProcessesByName(args[0])[0].Id;
-            // NonInvasive reads memory without suspending the target, so the stacks and heap may
-            // change while being read; the attach waits up to 5000 ms.
-            using (var target = DataTarget.AttachToProcess(processId, 5000, AttachFlag.NonInvasive))
+            // Passive reads memory without suspending the target, so the stacks and heap may
+            // change while being read; a passive attach does not wait on the 5000 ms timeout.
+            using (var target = DataTarget.AttachToProcess(processId, 5000, AttachFlag.Passive))
             {
                 // Only the first runtime loaded in the process is inspected.
                 ClrInfo clrInfo = target.ClrVersions[0];
@@ -47,7 +47,7 @@ namespace ClrThreads
 
                 foreach (var field in contextType.Fields)
                 {
-                    // Fields without a simple value, such as references and structs, are skipped.
+                    // Struct fields have no simple value and are skipped; a reference prints its address.
                     if (field.HasSimpleValue)
                         Console.WriteLine($"\t {field.Name}\t{field.GetValue(context.Address)}");
                 }
