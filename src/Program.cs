@@ -37,19 +37,19 @@ namespace ClrThreads
 
         private static void EnumerateObjectFields(ClrRuntime runtime, string typeName)
         {
-            var contextType = runtime.Heap.GetTypeByName(typeName);
-            if (contextType == null) return;
+            var type = runtime.Heap.GetTypeByName(typeName);
+            if (type == null) return;
 
             // Exact type match, so instances of derived types are not listed.
-            foreach (var context in runtime.Heap.EnumerateObjects().Where(o => o.Type == contextType))
+            foreach (var obj in runtime.Heap.EnumerateObjects().Where(o => o.Type == type))
             {
-                Console.WriteLine($"{typeName}: {context.Address}");
+                Console.WriteLine($"{typeName}: {obj.Address}");
 
-                foreach (var field in contextType.Fields)
+                foreach (var field in type.Fields)
                 {
                     // Struct fields have no simple value and are skipped; a reference prints its address.
                     if (field.HasSimpleValue)
-                        Console.WriteLine($"\t {field.Name}\t{field.GetValue(context.Address)}");
+                        Console.WriteLine($"\t {field.Name}\t{field.GetValue(obj.Address)}");
                 }
             }
         }
